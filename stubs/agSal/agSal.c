@@ -179,6 +179,17 @@ static int acquiring(const Stream *s)
     return s->state == STATE_STREAMING || s->state == STATE_BLOCK_TRANSFER;
 }
 
+/* The protocol's maximum of samples a transfer, and the bytes of one sample. */
+static int xferMax(const Stream *s)
+{
+    return s->protocol == TCP ? XFER_MAX_TCP : XFER_MAX_UDP;
+}
+
+static int sampleSize(const Stream *s)
+{
+    return s->p.dataType == COMPLEX16 ? 4 : 8;
+}
+
 static void raiseEvent(Stream *s, uint32_t type, const char *message)
 {
     Connection *c = connection(s->sensor);
@@ -540,13 +551,10 @@ int salIqSendCommand(uint32_t streamHandle, int command)
 int salIqGetAttribute(uint32_t streamHandle, int attribute, void *value)
 {
     Stream *s = stream(streamHandle);
-    int xferMax, sampleSize;
     double d;
     int i;
     if (!s)
         return ERR_DATA_CHANNEL_NOT_OPEN;
-    xferMax = s->protocol == TCP ? XFER_MAX_TCP : XFER_MAX_UDP;
-    sampleSize = s->p.dataType == COMPLEX16 ? 4 : 8;
     switch (attribute) {
     case 0: d = s->p.maxBufferSeconds; break;
     case 1: d = 0; break;
@@ -556,8 +564,8 @@ int salIqGetAttribute(uint32_t streamHandle, int attribute, void *value)
     case 2: i = (int)s->sequence - 1; goto integer;
     case 3: i = s->state; goto integer;
     case 4: i = s->userStreamId; goto integer;
-    case 5: i = xferMax; goto integer;
-    case 6: i = xferMax * sampleSize; goto integer;
+    case 5: i = xferMax(s); goto integer;
+    case 6: i = xferMax(s) * sampleSize(s); goto integer;
     case 7: i = (int)s->p.numSamples; goto integer;
     case 11: i = (int)s->p.preamp; goto integer;
     case 12: i = (int)s->p.antenna; goto integer;
@@ -579,7 +587,6 @@ int salIqGetData(uint32_t streamHandle, IqDataHeader *header, void *data, uint32
     Connection *c;
     double fullScale, amplitude, step, t;
     uint64_t n, k;
-    int sampleSize;
     if (!s)
         return ERR_DATA_CHANNEL_NOT_OPEN;
     c = connection(s->sensor);
@@ -587,14 +594,13 @@ int salIqGetData(uint32_t streamHandle, IqDataHeader *header, void *data, uint32
     memset(header, 0, sizeof *header);
     if (!acquiring(s))
         return done(c, ERR_NONE);
-    sampleSize = s->p.dataType == COMPLEX16 ? 4 : 8;
-    if (maxDataBytes < (uint32_t)sampleSize)
+    if (maxDataBytes < (uint32_t)sampleSize(s))
         return done(c, ERR_BUFFER_TOO_SMALL);
     n = s->p.iqMode == MODE_BLOCK ? s->left : s->p.numSamples;
-    if (n > (uint64_t)(s->protocol == TCP ? XFER_MAX_TCP : XFER_MAX_UDP))
-        n = s->protocol == TCP ? XFER_MAX_TCP : XFER_MAX_UDP;
-    if (n > maxDataBytes / sampleSize)
-        n = maxDataBytes / sampleSize;
+    if (n > (uint64_t)xferMax(s))
+        n = xferMax(s);
+    if (n > maxDataBytes / sampleSize(s))
+        n = maxDataBytes / sampleSize(s);
 
     /* One carrier: A·cos(φk) for I, A·sin(φk) for Q, 0 when it lies outside the band. */
     fullScale = s->p.dataType == COMPLEX16 ? 32767.0 : 2147483647.0;
