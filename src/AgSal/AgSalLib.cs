@@ -195,7 +195,7 @@ namespace AgSal {
             // Validity indicator values
             public const int GPS_INDICATOR_LATITUDE = 0x01;	//!< set when latitude valid, clear when invalid
             public const int GPS_INDICATOR_LONGITUDE = 0x02;//!< set when longitude is valid, clear when invalid    
-            public const int GPS_INDICATOR_ALTITUDE = 0x02;	//!< set when altitude is valid, clear when invalid
+            public const int GPS_INDICATOR_ALTITUDE = 0x40;	//!< set when altitude is valid, clear when invalid
             public const int GPS_INDICATOR_SPEED = 0x04;    //!< set when speed is valid, clear when invalid
             public const int GPS_INDICATOR_HEADING = 0x08;	//!< set when heading is valid, clear when invalid
             public const int GPS_INDICATOR_TRACK_ANGLE = 0x10;	//!< set when track angle is valid, clear when invalid
@@ -746,8 +746,9 @@ namespace AgSal {
             /// <param name="val">The value of that attribute is returned here</param>
             public static SalError salGetSensorAttribute(uint sensorHandle,
               SensorAttribute sensorAttribute, ref double val) {
-                // Only these attributes are accepted as doubles. Any other attribute throws before
-                // the native library is called.
+                // Only these attributes are accepted: COMPLEX_SAMPLE_RATE_MAX is an int returned as a
+                // double, the others are doubles. Any other attribute throws before the native
+                // library is called.
                 switch (sensorAttribute) {
                     case SensorAttribute.COMPLEX_SAMPLE_RATE_MAX:
                     case SensorAttribute.MEASURABLE_FREQ_MIN:
@@ -765,7 +766,7 @@ namespace AgSal {
                 // every attribute type.
                 SalError err = salGetSensorAttributeRaw(sensorHandle, sensorAttribute, dataRaw, dataRaw.Length);
                 if (err == SalError.SAL_ERR_NONE)
-                    val = BitConverter.ToDouble(dataRaw, 0);
+                    val = sensorAttribute == SensorAttribute.COMPLEX_SAMPLE_RATE_MAX ? BitConverter.ToInt32(dataRaw, 0) : BitConverter.ToDouble(dataRaw, 0);
                 return err;
             }
 

@@ -289,17 +289,17 @@ int salSetSMSAddress(const char *hostname, short port, const char *directory)
 int salGetSensorAttribute(uint32_t sensorHandle, int attribute, void *value, int size)
 {
     static const int ints[] = {
-        0, 15, 1, 0, 0, 0, 0, 0, 0, 0, 0, ATTENUATION_MIN, ATTENUATION_MAX, 10, 0, 1,
+        (int)SAMPLE_RATE_MAX, 15, 1, 0, 0, 0, 0, 0, 0, 0, 0, ATTENUATION_MIN, ATTENUATION_MAX, 10, 0, 1,
         IQ_SAMPLES_MIN, IQ_SAMPLES_MAX_16BIT, IQ_SAMPLES_MAX_32BIT, XFER_MAX_TCP, XFER_MAX_UDP };
     static const double doubles[] = {
-        SAMPLE_RATE_MAX, 0, 0, 20e6, 15e6, 9e3, CENTER_FREQ_MAX, CENTER_FREQ_MIN, CENTER_FREQ_MAX,
+        0, 0, 0, 20e6, 15e6, 9e3, CENTER_FREQ_MAX, CENTER_FREQ_MIN, CENTER_FREQ_MAX,
         1.0 };
     Connection *c = connection(sensorHandle);
     char text[64];
     if (!c)
         return ERR_SENSOR_NOT_CONNECTED;
     switch (attribute) {
-    case 0: case 3: case 4: case 5: case 6: case 7: case 8: case 9:
+    case 3: case 4: case 5: case 6: case 7: case 8: case 9:
         return done(c, copyValue(value, size, &doubles[attribute], sizeof(double)));
     case 10: case 14:                     /* resampler and preamplifier: char */
         text[0] = 1;
@@ -641,7 +641,7 @@ int salIqGetData(uint32_t streamHandle, IqDataHeader *header, void *data, uint32
     header->gps.version = 1;
     header->gps.timestampSeconds = header->timestampSec;
     header->gps.timestampNSeconds = header->timestampNsec;
-    header->gps.valid = 0x01 | 0x02;      /* GPS_INDICATOR_LATITUDE, _LONGITUDE and _ALTITUDE */
+    header->gps.valid = 0x01 | 0x02 | 0x40;   /* GPS_INDICATOR_LATITUDE, _LONGITUDE and _ALTITUDE */
     header->gps.changeIndicator = s->sequence == 1 ? header->gps.valid : 0;
     header->gps.latitude = sensor->latitude;
     header->gps.longitude = sensor->longitude;

@@ -47,7 +47,9 @@ namespace Block.Tests
                 Assert.Equal(None, AgSalLib.salGetSensorAttribute(sensor, AgSalLib.SensorAttribute.COMPLEX_SAMPLE_RATE_MAX, ref rateMax));
                 Assert.Equal(None, AgSalLib.salGetSensorAttribute(sensor, AgSalLib.SensorAttribute.CENTER_FREQ_MIN, ref centerMin));
                 Assert.Equal(None, AgSalLib.salGetSensorAttribute(sensor, AgSalLib.SensorAttribute.CENTER_FREQ_MAX, ref centerMax));
-                Assert.True(rateMax > 0 && centerMin < TestSensors.Carrier && TestSensors.Carrier < centerMax);
+                // The maximum complex sample rate comes as an int.
+                Assert.Equal(28e6, rateMax);
+                Assert.True(centerMin < TestSensors.Carrier && TestSensors.Carrier < centerMax);
                 Assert.Throws<Exception>(() => AgSalLib.salGetSensorAttribute(sensor, AgSalLib.SensorAttribute.ATTENUATION_MAX, ref rateMax));
             });
         }
@@ -107,6 +109,7 @@ namespace Block.Tests
                 int[] data = null;
                 AgSalLib.salIqGetData(stream, ref header, ref data);
                 Assert.True(header.CenterFrequencyChanged && header.AttenuationChanged);
+                Assert.Equal(AgSalLib.Gps.GPS_INDICATOR_LATITUDE | AgSalLib.Gps.GPS_INDICATOR_LONGITUDE | AgSalLib.Gps.GPS_INDICATOR_ALTITUDE, (int)header.gps.valid);
                 AgSalLib.salIqGetData(stream, ref header, ref data);
                 Assert.False(header.CenterFrequencyChanged);
 
