@@ -379,7 +379,7 @@ namespace AgSal {
                     // lastHeardFrom is seconds since 1970-01-01 UTC, e.g. 86400 gives 1970-01-02
                     // 00:00 UTC. The DateTime has Unspecified kind, which ToLocalTime treats as
                     // UTC before converting.
-                    DateTime utc = new DateTime(1970, 1, 1).AddSeconds((double)statusStruct.lastHeardFrom);
+                    DateTime utc = new DateTime(1970, 1, 1).AddSeconds(statusStruct.lastHeardFrom);
                     return utc.ToLocalTime();
                 }
             }
@@ -567,13 +567,13 @@ namespace AgSal {
             /// The result has Unspecified kind even though it holds UTC. The nanosecond part is not
             /// included; see TimeFractionalSeconds.
             /// </summary>
-            public DateTime TimeUtc { get { return new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds((double)timestampSec); } }
+            public DateTime TimeUtc { get { return new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(timestampSec); } }
             public DateTime TimeLocal {
                 get {
                     // Unspecified kind is treated as UTC by ToLocalTime, so this converts the UTC
                     // block time to the machine's zone.
                     DateTime time = new DateTime(1970, 1, 1, 0, 0, 0);
-                    time = time.AddSeconds((double)timestampSec);
+                    time = time.AddSeconds(timestampSec);
                     return time.ToLocalTime();
                 }
             }
@@ -797,7 +797,7 @@ namespace AgSal {
                 byte[] byteArray = new byte[MAX_CHARACTER_IN_ERROR_STRING];
                 // The buffer starts zeroed, so if the library writes nothing the result is an
                 // empty string.
-                SalError err = salGetErrorStringRaw(salError, language, byteArray, MAX_CHARACTER_IN_ERROR_STRING);
+                salGetErrorStringRaw(salError, language, byteArray, MAX_CHARACTER_IN_ERROR_STRING);
                 return BytesToString(byteArray, 0);
             }
 
@@ -814,7 +814,7 @@ namespace AgSal {
             public static string salGetVersionString() {
                 const int MAX_CHARACTER_IN_VERSION_STRING = 512;
                 byte[] byteArray = new byte[MAX_CHARACTER_IN_VERSION_STRING];
-                SalError err = salGetVersionStringRaw(byteArray, MAX_CHARACTER_IN_VERSION_STRING);
+                salGetVersionStringRaw(byteArray, MAX_CHARACTER_IN_VERSION_STRING);
                 return BytesToString(byteArray, 0);
             }
 
