@@ -627,7 +627,7 @@ namespace AgSal {
             /// This holds a raw native address as an int, which is only valid in a 32-bit process.
             /// </summary>
             public int pSamples;//unmanaged pointer to data
-            int myVar;
+            int reserved;
             };
 
 
